@@ -4254,7 +4254,7 @@ namespace Addict_Game
             /*save format
             Level unlocked*
             */
-            string path = Content.RootDirectory + "\\SavedData\\sdata.sav";
+            string path = System.IO.Path.Combine(Content.RootDirectory, "SavedData", "sdata.sav");
 
             using (System.IO.StreamWriter file = new System.IO.StreamWriter(path, false, System.Text.Encoding.UTF8))
             {
@@ -4268,7 +4268,7 @@ namespace Addict_Game
         /// </summary>
         private void LoadData()
         {
-            string path = Content.RootDirectory + "\\SavedData\\sdata.sav";
+            string path = System.IO.Path.Combine(Content.RootDirectory, "SavedData", "sdata.sav");
             string[] tilestring;
 
             System.IO.StreamReader file = new System.IO.StreamReader(path, System.Text.Encoding.UTF8);
