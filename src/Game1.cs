@@ -504,8 +504,9 @@ namespace Addict_Game
                 new Vector2(512 - ((GameFont.MeasureString("PRESS ESCAPE TO RETURN TO THE MENU")).Length() / 2), 350), Color.Red);
 
             // This handler is in the render method and listens for Enter, while the screen text
-            // says Escape. Escape also reaches the menu, through Update.
-            if (CurrentKeyboardState.IsKeyDown(Keys.Enter) && PreviousKeyboadState.IsKeyUp(Keys.Enter))
+            // says Escape. Update has already stored this frame's keys as the previous state, so
+            // Enter is read as held. Escape also reaches the menu, through Update.
+            if (CurrentKeyboardState.IsKeyDown(Keys.Enter))
                 GameMode = 1;
         }
 
@@ -528,8 +529,8 @@ namespace Addict_Game
             
             if (ElapsedTime > 5000)
             {
-                // FinalChange makes the song start only once. It is never cleared, so a second
-                // ending in the same session plays no song.
+                // FinalChange makes the song start only once per ending. ProcessBlackOut clears
+                // it when an ending begins.
                 if (!FinalChange)
                 {
                     MediaPlayer.Stop();
@@ -2578,15 +2579,15 @@ namespace Addict_Game
                 }
             }
 
-            // CheckJumpStatus returns true when standing on ground. Here that sets Jumping to
-            // true, and the renderer then shows the jump sprite. So the flag is on while grounded.
+            // CheckJumpStatus returns true when standing on ground, so Jumping is set only while
+            // the player is in the air, and the renderer shows the jump sprite then.
             if (!CheckJumpStatus(GameObjects[0]))
             {
-                GameObjects[0].Jumping = false;
+                GameObjects[0].Jumping = true;
             }
             else
             {
-                GameObjects[0].Jumping = true;
+                GameObjects[0].Jumping = false;
             }
 
             // A jump is blocked while a greed is chasing nearby. With wings active, Space lifts
@@ -4056,6 +4057,7 @@ namespace Addict_Game
                     else if (GameMode == 12)
                     {
                         ElapsedTime = 0;
+                        FinalChange = false;
                         GameMode = 13;
                     }
                     else if (GameMode == 17)
