@@ -1,0 +1,69 @@
+using System;
+using Microsoft.Xna.Framework.Input;
+using Xunit;
+
+namespace Addict_Game.Tests
+{
+    /// <summary>The two vice challenges: Ted vs. Greed (mode 17) and Ted vs. Sadism (mode 18).</summary>
+    public class ChallengeTests
+    {
+        [Fact]
+        public void GreedsChaseAndKillAndTheFifthCrushedByAStoneEndsTheChallenge()
+        {
+            using var game = new GameDriver();
+            game.Start(17);
+            game.Room(10);
+            game.Stand(480, 10);
+            var chaser = game.Place(26, 580, 432);
+            game.Step();
+            Assert.True(chaser.Moving);
+            game.Hold(500);
+            Assert.Equal(0, game.Get<int>("Hearts"));
+
+            game.Set("BlackOut", 0f);
+            game.Start(17);
+            game.Room(10);
+            game.Tiles[808] = 1;
+            game.Tiles[810] = 1;
+            game.Stand(384, 8);
+            var greed = game.Place(26, 480, 432);
+            game.Place(5, 480, 336);
+            game.Set("GreedsKilled", 4);
+            game.Set("PickAxes", 1);
+            game.Hold(200);
+            Assert.True(greed.Active);
+            LevelTests.Click(game, true, 504, 408);
+            game.Hold(1000);
+            Assert.False(greed.Active);
+            Assert.Equal(99, game.Mode);
+            Assert.True(game.Playing("MenuMusic"));
+        }
+
+        [Fact]
+        public void ShotsEveryHundredMillisecondsKillASadistWithSixHitsAndTheThirdThoughtEndsTheChallenge()
+        {
+            using var game = new GameDriver();
+            game.Start(18);
+            game.Room(10);
+            game.Stand(480, 10);
+            var sadist = game.Place(27, 780, 432);
+            game.Hold(100);
+            for (int i = 0; i < 25; i++)
+                game.Step(20, Keys.LeftShift);
+            Assert.Equal(5, Array.FindAll(game.Get<GameParticle[]>("GameParticles"), p => p.Active && p.Type == 1).Length);
+            for (int i = 0; i < 50; i++)
+                game.Step(20, Keys.LeftShift);
+            Assert.False(sadist.Active);
+            Assert.Contains(game.Get<GameParticle[]>("GameParticles"), p => p.Active && p.Type == 0);
+
+            game.Touch(27);
+            game.Step();
+            Assert.Equal(2, game.Get<int>("Hearts"));
+            game.Set("GreedsKilled", 2);
+            game.Touch(28);
+            game.Hold(300);
+            Assert.Equal(99, game.Mode);
+            Assert.True(game.Playing("MenuMusic"));
+        }
+    }
+}
