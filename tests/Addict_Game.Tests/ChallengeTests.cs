@@ -11,9 +11,7 @@ namespace Addict_Game.Tests
         public void GreedsChaseAndKillAndTheFifthCrushedByAStoneEndsTheChallenge()
         {
             using var game = new GameDriver();
-            game.Start(17);
-            game.Room(10);
-            game.Stand(480, 10);
+            game.Arena(17);
             var chaser = game.Place(26, 580, 432);
             game.Step();
             Assert.True(chaser.Moving);
@@ -43,9 +41,7 @@ namespace Addict_Game.Tests
         public void ShotsEveryHundredMillisecondsKillASadistWithSixHitsAndTheThirdThoughtEndsTheChallenge()
         {
             using var game = new GameDriver();
-            game.Start(18);
-            game.Room(10);
-            game.Stand(480, 10);
+            game.Arena(18);
             var sadist = game.Place(27, 780, 432);
             game.Hold(100);
             for (int i = 0; i < 25; i++)

@@ -105,6 +105,14 @@ namespace Addict_Game.Tests
                 Objects[i].Active = false;
         }
 
+        /// <summary>Starts a mode with an empty room whose floor is row 10, the player standing at column 10.</summary>
+        public void Arena(int mode)
+        {
+            Start(mode);
+            Room(10);
+            Stand(480, 10);
+        }
+
         /// <summary>Stands the player on the floor row of Room at pixel column x.</summary>
         public void Stand(int x, int floorRow)
         {

@@ -69,9 +69,7 @@ namespace Addict_Game.Tests
         public void PlayerShowsTheJumpSpriteOnlyInTheAir()
         {
             using var game = new GameDriver();
-            game.Start(4);
-            game.Room(10);
-            game.Stand(480, 10);
+            game.Arena(4);
             game.Wait(500);
             Assert.False(game.Player.Jumping);
             Assert.Equal(StillArt, PlayerPixel(game));
@@ -84,9 +82,7 @@ namespace Addict_Game.Tests
         public void RightClickDigsWithAPickaxeAndLeftClickBuildsTheLevelBlock()
         {
             using var game = new GameDriver();
-            game.Start(4);
-            game.Room(10);
-            game.Stand(480, 10);
+            game.Arena(4);
             game.Step();
             game.Set("PickAxes", 1);
             Click(game, true, 490, 490);
@@ -102,9 +98,7 @@ namespace Addict_Game.Tests
         public void ItemsAreGatheredAndUsed()
         {
             using var game = new GameDriver();
-            game.Start(5);
-            game.Room(10);
-            game.Stand(480, 10);
+            game.Arena(5);
             game.Step();
             game.Touch(0);
             game.Touch(7);
@@ -141,9 +135,7 @@ namespace Addict_Game.Tests
         public void AntiSocialSelfChargesAndCostsOneHeartAndSpikesKill()
         {
             using var game = new GameDriver();
-            game.Start(5);
-            game.Room(10);
-            game.Stand(480, 10);
+            game.Arena(5);
             var self = game.Place(11, 560, 436);
             game.Step();
             Assert.True(self.Moving);
@@ -179,9 +171,7 @@ namespace Addict_Game.Tests
         public void DoorWithLetterBoxAndKeyLeadsToTheNextLevelAndSavesProgress()
         {
             using var game = new GameDriver();
-            game.Start(4);
-            game.Room(10);
-            game.Stand(480, 10);
+            game.Arena(4);
             game.Step();
             game.Touch(1);
             game.Touch(2);
@@ -200,9 +190,7 @@ namespace Addict_Game.Tests
         public void CrossThenDoorOnLevelNineLeadsToTheEnding()
         {
             using var game = new GameDriver();
-            game.Start(12);
-            game.Room(10);
-            game.Stand(480, 10);
+            game.Arena(12);
             game.Step();
             game.Touch(25);
             game.Step();
@@ -237,9 +225,7 @@ namespace Addict_Game.Tests
             using var game = new GameDriver();
             for (int run = 0; run < 2; run++)
             {
-                game.Start(12);
-                game.Room(10);
-                game.Stand(480, 10);
+                game.Arena(12);
                 game.Step();
                 game.Touch(25);
                 game.Touch(6);
@@ -256,12 +242,10 @@ namespace Addict_Game.Tests
             string saved;
             using (var game = new GameDriver())
             {
-                game.Start(4);
+                game.Arena(4);
                 game.Set("Letter", true);
                 game.Set("Box", true);
                 game.Set("Key", true);
-                game.Room(10);
-                game.Stand(480, 10);
                 game.Step();
                 game.Touch(6);
                 game.Hold(400);

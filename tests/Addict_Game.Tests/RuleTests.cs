@@ -131,9 +131,7 @@ namespace Addict_Game.Tests
         public void ContactWithHazardsCostsWhatTheRulesSay()
         {
             using var game = new GameDriver();
-            game.Start(9);
-            game.Room(10);
-            game.Stand(480, 10);
+            game.Arena(9);
             game.Step();
             Assert.Equal(0, HeartsAfterTouching(game, 20));
             Assert.Equal(3, HeartsAfterTouching(game, 20, true));
@@ -165,9 +163,7 @@ namespace Addict_Game.Tests
         public void DoorOpensOnlyWithLetterBoxAndKeyOrTheCross()
         {
             using var game = new GameDriver();
-            game.Start(6);
-            game.Room(10);
-            game.Stand(480, 10);
+            game.Arena(6);
             game.Set("Letter", true);
             game.Set("Box", true);
             game.Touch(6);
@@ -189,9 +185,7 @@ namespace Addict_Game.Tests
         public void ChallengeItemsGiveMoreAndCreaturesActAsTheirAiSays()
         {
             using var game = new GameDriver();
-            game.Start(17);
-            game.Room(10);
-            game.Stand(480, 10);
+            game.Arena(17);
             game.Set("Food", 0);
             game.Touch(0);
             game.Touch(7);
@@ -260,10 +254,8 @@ namespace Addict_Game.Tests
         public void ReplayedLevelsDoNotSaveAndLevelEightLeadsToSilentLevelNine()
         {
             using var game = new GameDriver("3*\n");
-            game.Start(5);
+            game.Arena(5);
             game.Set("CrossGet", true);
-            game.Room(10);
-            game.Stand(480, 10);
             game.Touch(6);
             game.Hold(400);
             Assert.Equal(6, game.Mode);
@@ -271,10 +263,8 @@ namespace Addict_Game.Tests
             Assert.Equal("3*\n", File.ReadAllText(GameDriver.SavePath));
 
             game.Set("LevelsUnlocked", 7);
-            game.Start(11);
+            game.Arena(11);
             game.Set("CrossGet", true);
-            game.Room(10);
-            game.Stand(480, 10);
             game.Touch(6);
             game.Hold(400);
             Assert.Equal(12, game.Mode);
@@ -298,9 +288,7 @@ namespace Addict_Game.Tests
         public void BulletsMissSadistsOnOtherRowsAndExpire()
         {
             using var game = new GameDriver();
-            game.Start(18);
-            game.Room(10);
-            game.Stand(480, 10);
+            game.Arena(18);
             game.Tiles[816] = 1;
             var sadist = game.Place(27, 768, 336);
             game.Step(20, Keys.LeftShift);
@@ -313,9 +301,7 @@ namespace Addict_Game.Tests
         public void FoodIsEatenEveryThirtySecondsThenHeartsUnlessALetterIsOpen()
         {
             using var game = new GameDriver();
-            game.Start(5);
-            game.Room(10);
-            game.Stand(480, 10);
+            game.Arena(5);
             game.Set("Food", 1);
             game.Wait(30100);
             Assert.Equal(0, game.Get<int>("Food"));
