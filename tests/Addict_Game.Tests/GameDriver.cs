@@ -75,11 +75,11 @@ namespace Addict_Game.Tests
                 Step(16, keys);
         }
 
-        /// <summary>Runs 100 ms frames with no keys for about this many milliseconds.</summary>
-        public void Wait(int totalMs)
+        /// <summary>Runs frames (100 ms unless told) with no keys for about this many milliseconds.</summary>
+        public void Wait(int totalMs, int ms = 100)
         {
-            for (int t = 0; t < totalMs; t += 100)
-                Step(100);
+            for (int t = 0; t < totalMs; t += ms)
+                Step(ms);
         }
 
         /// <summary>Presses a key for one frame and lets it go the next.</summary>

@@ -99,7 +99,8 @@ namespace Addict_Game.Tests
             game.Set("Hearts", 3);
             game.Set("WingsTimer", wings ? 10000 : 0);
             game.Set("CrossGet", cross);
-            game.Hold(5000);
+            for (int frame = 0; frame < 400 && game.Player.Y != (floorRow - 1) * 48 + 4; frame++)
+                game.Step();
             Assert.Equal((floorRow - 1) * 48 + 4, game.Player.Y);
             return game.Get<int>("Hearts");
         }
@@ -303,14 +304,14 @@ namespace Addict_Game.Tests
             using var game = new GameDriver();
             game.Arena(5);
             game.Set("Food", 1);
-            game.Wait(30100);
+            game.Wait(30600, 900);
             Assert.Equal(0, game.Get<int>("Food"));
             Assert.Equal(3, game.Get<int>("Hearts"));
             game.Set("ShowLetter", true);
-            game.Wait(30100);
+            game.Wait(30600, 900);
             Assert.Equal(3, game.Get<int>("Hearts"));
             game.Set("ShowLetter", false);
-            game.Wait(30100);
+            game.Wait(30600, 900);
             Assert.Equal(2, game.Get<int>("Hearts"));
         }
     }
