@@ -30,7 +30,7 @@ namespace Addict_Game.Tests
             game.Set("PickAxes", 1);
             game.Hold(200);
             Assert.True(greed.Active);
-            LevelTests.Click(game, true, 504, 408);
+            game.Click(true, 504, 408);
             game.Hold(1000);
             Assert.False(greed.Active);
             Assert.Equal(99, game.Mode);

@@ -131,12 +131,27 @@ namespace Addict_Game.Tests
         /// <summary>Places an object of this type on the player, so that the next frame touches it.</summary>
         public GameObject Touch(int type) => Place(type, Player.X, Player.Y);
 
-        /// <summary>True when the last frame drew anything but black inside the area.</summary>
-        public bool Lit(int x, int y, int width, int height)
+        /// <summary>The pixels the last frame drew inside the area.</summary>
+        public Color[] Pixels(int x, int y, int width, int height)
         {
             var pixels = new Color[width * height];
             Game.GraphicsDevice.GetBackBufferData(new Rectangle(x, y, width, height), pixels, 0, pixels.Length);
-            return Array.Exists(pixels, c => c.R + c.G + c.B > 60);
+            return pixels;
+        }
+
+        /// <summary>True when the last frame drew anything but black inside the area.</summary>
+        public bool Lit(int x, int y, int width, int height) => Array.Exists(Pixels(x, y, width, height), c => c.R + c.G + c.B > 60);
+
+        /// <summary>Clicks at a world pixel for one GatherAndBuild, the step of GameProcessing that reads the mouse.</summary>
+        public void Click(bool right, int x, int y)
+        {
+            x -= Get<int>("CameraX");
+            y -= Get<int>("CameraY");
+            var pressed = ButtonState.Pressed;
+            var released = ButtonState.Released;
+            Set("PreviousMouseState", new MouseState(x, y, 0, released, released, released, released, released));
+            Set("CurrentMouseState", new MouseState(x, y, 0, right ? released : pressed, released, right ? pressed : released, released, released));
+            Call("GatherAndBuild");
         }
 
         public void Dispose()

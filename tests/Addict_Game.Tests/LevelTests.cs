@@ -12,26 +12,8 @@ namespace Addict_Game.Tests
         static readonly Color StillArt = new Color(40, 90, 230);
         static readonly Color JumpArt = new Color(120, 170, 255);
 
-        Color PlayerPixel(GameDriver game) => Pixel(game, game.Player.X + 24 - game.Get<int>("CameraX"), game.Player.Y + 24 - game.Get<int>("CameraY"));
-
-        static Color Pixel(GameDriver game, int x, int y)
-        {
-            var pixel = new Color[1];
-            game.Game.GraphicsDevice.GetBackBufferData(new Rectangle(x, y, 1, 1), pixel, 0, 1);
-            return pixel[0];
-        }
-
-        /// <summary>Clicks at a world pixel, as GameProcessing's GatherAndBuild would see it.</summary>
-        internal static void Click(GameDriver game, bool right, int x, int y)
-        {
-            x -= game.Get<int>("CameraX");
-            y -= game.Get<int>("CameraY");
-            var pressed = ButtonState.Pressed;
-            var released = ButtonState.Released;
-            game.Set("PreviousMouseState", new MouseState(x, y, 0, released, released, released, released, released));
-            game.Set("CurrentMouseState", new MouseState(x, y, 0, right ? released : pressed, released, right ? pressed : released, released, released));
-            game.Call("GatherAndBuild");
-        }
+        static Color PlayerPixel(GameDriver game) =>
+            game.Pixels(game.Player.X + 24 - game.Get<int>("CameraX"), game.Player.Y + 24 - game.Get<int>("CameraY"), 1, 1)[0];
 
         [Fact]
         public void PlayerLandsWalksJumpsAndTheCameraAndHudFollow()
@@ -85,11 +67,11 @@ namespace Addict_Game.Tests
             game.Arena(4);
             game.Step();
             game.Set("PickAxes", 1);
-            Click(game, true, 490, 490);
+            game.Click(true, 490, 490);
             Assert.Equal(0, game.Tiles[1010]);
             Assert.Equal(1, game.Get<int>("GatheredBlocks"));
             Assert.Equal(0, game.Get<int>("PickAxes"));
-            Click(game, false, 540, 400);
+            game.Click(false, 540, 400);
             Assert.Equal(2, game.Tiles[811]);
             Assert.Equal(0, game.Get<int>("GatheredBlocks"));
         }

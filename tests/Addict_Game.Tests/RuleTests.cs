@@ -234,18 +234,18 @@ namespace Addict_Game.Tests
             game.Tiles[9510] = 1;
             game.Stand(480, 97);
             game.Step();
-            LevelTests.Click(game, true, 504, 4584);
+            game.Click(true, 504, 4584);
             Assert.Equal(1, game.Tiles[9510]);
             game.Set("PickAxes", 3);
-            LevelTests.Click(game, true, 504, 4680);
-            LevelTests.Click(game, true, 504 + 48 * 5, 4584);
+            game.Click(true, 504, 4680);
+            game.Click(true, 504 + 48 * 5, 4584);
             Assert.Equal(1, game.Tiles[9710]);
             Assert.Equal(3, game.Get<int>("PickAxes"));
-            LevelTests.Click(game, true, 504, 4584);
+            game.Click(true, 504, 4584);
             Assert.Equal(0, game.Tiles[9510]);
 
-            LevelTests.Click(game, false, game.Player.X + 24, game.Player.Y + 24);
-            LevelTests.Click(game, false, 504 + 48 * 5, 4632);
+            game.Click(false, game.Player.X + 24, game.Player.Y + 24);
+            game.Click(false, 504 + 48 * 5, 4632);
             Assert.Equal(0, game.Tiles[9610]);
             Assert.Equal(0, game.Tiles[9615]);
             Assert.Equal(1, game.Get<int>("GatheredBlocks"));
