@@ -24,9 +24,11 @@ namespace Addict_Game.Tests
         readonly string SavedBefore = File.ReadAllText(SavePath);
         public readonly Game1 Game;
 
+        /// <summary>Starts the game on this save, or on the shipped save file when it is null.</summary>
         public GameDriver(string save = "0*\n")
         {
-            File.WriteAllText(SavePath, save);
+            if (save != null)
+                File.WriteAllText(SavePath, save);
             Game = new Game1();
             Game.RunOneFrame();
             // Run shows the window before its loop; RunOneFrame does not, so it is shown here,
@@ -142,7 +144,14 @@ namespace Addict_Game.Tests
         /// <summary>True when the last frame drew anything but black inside the area.</summary>
         public bool Lit(int x, int y, int width, int height) => Array.Exists(Pixels(x, y, width, height), c => c.R + c.G + c.B > 60);
 
-        /// <summary>Clicks at a world pixel for one GatherAndBuild, the step of GameProcessing that reads the mouse.</summary>
+        /// <summary>True when the last frame drew this colour, within 4 on each channel, inside the area.</summary>
+        public bool Shows(Color colour, int x, int y, int width, int height) => Array.Exists(Pixels(x, y, width, height),
+            c => Math.Abs(c.R - colour.R) <= 4 && Math.Abs(c.G - colour.G) <= 4 && Math.Abs(c.B - colour.B) <= 4);
+
+        /// <summary>
+        /// Clicks at a world pixel for one GameProcessing step, as Update runs it. SDL reads the
+        /// real pointer, so the mouse fields are set here instead of by Update.
+        /// </summary>
         public void Click(bool right, int x, int y)
         {
             x -= Get<int>("CameraX");
@@ -151,7 +160,7 @@ namespace Addict_Game.Tests
             var released = ButtonState.Released;
             Set("PreviousMouseState", new MouseState(x, y, 0, released, released, released, released, released));
             Set("CurrentMouseState", new MouseState(x, y, 0, right ? released : pressed, released, right ? pressed : released, released, released));
-            Call("GatherAndBuild");
+            Call("GameProcessing", new GameTime(TimeSpan.Zero, TimeSpan.FromMilliseconds(16)));
         }
 
         public void Dispose()

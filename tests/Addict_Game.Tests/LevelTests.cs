@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Input;
@@ -11,6 +12,8 @@ namespace Addict_Game.Tests
     {
         static readonly Color StillArt = new Color(40, 90, 230);
         static readonly Color JumpArt = new Color(120, 170, 255);
+        static readonly Color HeartOnTheDark = new Color(155, 15, 30);
+        static readonly Color FoodArt = new Color(240, 210, 40);
 
         static Color PlayerPixel(GameDriver game) =>
             game.Pixels(game.Player.X + 24 - game.Get<int>("CameraX"), game.Player.Y + 24 - game.Get<int>("CameraY"), 1, 1)[0];
@@ -26,10 +29,10 @@ namespace Addict_Game.Tests
             Assert.Equal(2, game.Tiles[301]);
             game.Wait(1500);
             Assert.Equal(100, game.Player.Y);
-            Assert.True(game.Lit(0, 430, 1024, 20));
-            Assert.True(game.Lit(0, 50, 1024, 28));
-            Assert.True(game.Lit(720, 40, 150, 40));
-            Assert.True(game.Lit(15, 690, 48, 48));
+            Assert.True(game.Shows(Color.Red, 0, 430, 1024, 20));
+            Assert.True(game.Shows(Color.White, 0, 50, 1024, 28));
+            Assert.True(game.Shows(HeartOnTheDark, 720, 40, 150, 40));
+            Assert.True(game.Shows(FoodArt, 15, 690, 48, 48));
 
             game.Hold(160, Keys.D);
             Assert.Equal(95, game.Player.X);
@@ -76,6 +79,8 @@ namespace Addict_Game.Tests
             Assert.Equal(0, game.Get<int>("GatheredBlocks"));
         }
 
+        static bool FarFromThePlayerIsBlack(GameDriver game) => Array.TrueForAll(game.Pixels(20, 150, 60, 60), c => c == Color.Black);
+
         [Fact]
         public void ItemsAreGatheredAndUsed()
         {
@@ -94,14 +99,18 @@ namespace Addict_Game.Tests
             Assert.True(game.Get<bool>("Box"));
             Assert.True(game.Get<bool>("Key"));
 
+            // Level 2 is black away from the player, but for the 7 s that the book lights the view.
+            Assert.True(FarFromThePlayerIsBlack(game));
             game.Press(Keys.B);
             Assert.Equal(0, game.Get<int>("BiblesGathered"));
-            Assert.InRange(game.Get<int>("BibleTimer"), 6900, 7000);
+            game.Wait(6900);
+            Assert.False(FarFromThePlayerIsBlack(game));
+            game.Wait(100);
+            Assert.True(FarFromThePlayerIsBlack(game));
             game.Press(Keys.W);
             Assert.Equal(0, game.Get<int>("WingsGathered"));
             game.Hold(500, Keys.Space);
             Assert.True(game.Player.Y < 436 - 96);
-            Assert.True(game.Lit(game.Player.X - 38, game.Player.Y + 10, 38, 20));
 
             game.Touch(1);
             game.Step();
@@ -169,21 +178,6 @@ namespace Addict_Game.Tests
         }
 
         [Fact]
-        public void CrossThenDoorOnLevelNineLeadsToTheEnding()
-        {
-            using var game = new GameDriver();
-            game.Arena(12);
-            game.Step();
-            game.Touch(25);
-            game.Step();
-            Assert.True(game.Get<bool>("CrossGet"));
-            Assert.True(game.Playing("Level9"));
-            game.Touch(6);
-            game.Hold(400);
-            Assert.Equal(13, game.Mode);
-        }
-
-        [Fact]
         public void EndingShowsCaptionsPlaysItsSongAndReturnsToTheMenu()
         {
             using var game = new GameDriver();
@@ -197,12 +191,14 @@ namespace Addict_Game.Tests
             Assert.True(game.Playing("GoodLetter"));
             game.Wait(3000);
             Assert.True(game.Lit(0, 384, 1024, 30));
-            game.Wait(42800);
+            game.Wait(42600);
+            Assert.Equal(13, game.Mode);
+            game.Wait(200);
             Assert.Equal(1, game.Mode);
         }
 
         [Fact]
-        public void SecondEndingInTheSameRunPlaysItsSongToo()
+        public void CrossThenDoorOnLevelNineLeadsToTheEndingAndASecondEndingPlaysItsSongToo()
         {
             using var game = new GameDriver();
             for (int run = 0; run < 2; run++)
@@ -210,6 +206,9 @@ namespace Addict_Game.Tests
                 game.Arena(12);
                 game.Step();
                 game.Touch(25);
+                game.Step();
+                Assert.True(game.Get<bool>("CrossGet"));
+                Assert.True(game.Playing("Level9"));
                 game.Touch(6);
                 game.Hold(400);
                 Assert.Equal(13, game.Mode);

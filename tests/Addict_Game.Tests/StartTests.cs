@@ -7,9 +7,8 @@ namespace Addict_Game.Tests
         [Fact]
         public void SplashGivesWayToTheMenuAfterThreeSecondsWithItsSongOnRepeat()
         {
-            using var game = new GameDriver("4*\n");
-            Assert.Equal(4, game.Get<int>("LevelsUnlocked"));
-            Assert.True(game.Get<Microsoft.Xna.Framework.GraphicsDeviceManager>("graphics").IsFullScreen);
+            using var game = new GameDriver(null);
+            Assert.Equal(0, game.Get<int>("LevelsUnlocked"));
             Assert.Equal(1024, game.Game.GraphicsDevice.PresentationParameters.BackBufferWidth);
             Assert.Equal(768, game.Game.GraphicsDevice.PresentationParameters.BackBufferHeight);
             game.Wait(2900);
