@@ -227,8 +227,11 @@ namespace Addict_Game
                             GameMode = 1;
                             MediaPlayer.Stop();
                             // CrossGet is cleared so that the immunity it grants does not carry
-                            // over into the next run.
+                            // over into the next run. A running fade is dropped, so it does not
+                            // finish on the menu.
                             CrossGet = false;
+                            BlackOut = 0.0f;
+                            DoorTouched = false;
                             MediaPlayer.Play(MenuMusic);
                         }
                     }
@@ -1242,6 +1245,7 @@ namespace Addict_Game
             Hearts = 3;
             Key = false;
             Letter = false;
+            ShowLetter = false;
             Box = false;
             ElapsedTime = 0;
             CrossGet = false;
@@ -2068,8 +2072,8 @@ namespace Addict_Game
         /// </summary>
         private void PlaceObject(byte Type, int X, int Y)
         {
-            // This Random is used by types 21 and 26 only. Calls made within the same timer tick
-            // can produce the same rolls.
+            // This Random is used by types 21 and 26 only. On .NET Core and later each new Random
+            // takes its own seed, so calls made within the same timer tick still roll apart.
             Random r = new Random();
 
             for (int i = 0; i < 200; i++)

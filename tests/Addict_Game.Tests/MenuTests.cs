@@ -1,3 +1,4 @@
+using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Media;
 using Xunit;
@@ -134,6 +135,15 @@ namespace Addict_Game.Tests
             Assert.True(game.Playing("MenuMusic"));
             Assert.False(game.Get<bool>("CrossGet"));
             Assert.False(game.Exiting);
+            // Escape during the restart fade: the fade is dropped, so the menu stays lit and its song plays.
+            game.Start(4);
+            game.Step(16, Keys.R);
+            game.Press(Keys.Escape);
+            Assert.True(game.Shows(new Color(255, 0, 0), 370, 305, 280, 30));
+            game.Wait(1000);
+            Assert.Equal(1, game.Mode);
+            Assert.True(game.Playing("MenuMusic"));
+            Assert.True(game.Shows(new Color(255, 0, 0), 370, 305, 280, 30));
             game.Mode = 3;
             game.Press(Keys.Escape);
             Assert.True(game.Exiting);
