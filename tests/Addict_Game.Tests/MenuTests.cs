@@ -139,11 +139,11 @@ namespace Addict_Game.Tests
             game.Start(4);
             game.Step(16, Keys.R);
             game.Press(Keys.Escape);
-            Assert.True(game.Shows(new Color(255, 0, 0), 370, 305, 280, 30));
+            Assert.True(game.Shows(Color.Red, 370, 305, 280, 30));
             game.Wait(1000);
             Assert.Equal(1, game.Mode);
             Assert.True(game.Playing("MenuMusic"));
-            Assert.True(game.Shows(new Color(255, 0, 0), 370, 305, 280, 30));
+            Assert.True(game.Shows(Color.Red, 370, 305, 280, 30));
             game.Mode = 3;
             game.Press(Keys.Escape);
             Assert.True(game.Exiting);
