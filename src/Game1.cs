@@ -65,7 +65,7 @@ namespace Addict_Game
         Texture2D WingsLeft, WingsRight;
         SpriteFont GameFont, GameFont2;
 
-        KeyboardState CurrentKeyboardState, PreviousKeyboadState;
+        KeyboardState CurrentKeyboardState, PreviousKeyboardState;
         MouseState CurrentMouseState, PreviousMouseState;
 
         Song MenuMusic, GoodLetter, BadLetter, Level1, Level2, Level3, Level4,
@@ -216,7 +216,7 @@ namespace Addict_Game
                 // Escape is edge-triggered by comparing with the previous frame's state, so
                 // holding the key acts once. On modes 0 to 3 it quits. On the ending (13) it does
                 // nothing. Everywhere else it returns to the menu.
-                if ((CurrentKeyboardState.IsKeyDown(Keys.Escape) && PreviousKeyboadState.IsKeyUp(Keys.Escape)))
+                if ((CurrentKeyboardState.IsKeyDown(Keys.Escape) && PreviousKeyboardState.IsKeyUp(Keys.Escape)))
                 {
                     if (GameMode < 4)
                         this.Exit();
@@ -267,7 +267,7 @@ namespace Addict_Game
 
             // The previous input state is kept for edge detection. It must be stored after all
             // handlers have read the current state.
-            PreviousKeyboadState = CurrentKeyboardState;
+            PreviousKeyboardState = CurrentKeyboardState;
             PreviousMouseState = CurrentMouseState;
             base.Update(gameTime);
         }
@@ -1110,11 +1110,11 @@ namespace Addict_Game
             {
                 // Enter and B are edge-triggered here. Without that, the Enter that opened mode 14
                 // would pass straight through mode 15.
-                if (CurrentKeyboardState.IsKeyDown(Keys.Enter) && PreviousKeyboadState.IsKeyUp(Keys.Enter))
+                if (CurrentKeyboardState.IsKeyDown(Keys.Enter) && PreviousKeyboardState.IsKeyUp(Keys.Enter))
                 {
                     GameMode = 15;
                 }
-                if (CurrentKeyboardState.IsKeyDown(Keys.B) && PreviousKeyboadState.IsKeyUp(Keys.B))
+                if (CurrentKeyboardState.IsKeyDown(Keys.B) && PreviousKeyboardState.IsKeyUp(Keys.B))
                 {
                     GameMode = 1;
                 }
@@ -1141,7 +1141,7 @@ namespace Addict_Game
             }
             if (GameMode == 16)
             {
-                if (CurrentKeyboardState.IsKeyDown(Keys.B) && PreviousKeyboadState.IsKeyUp(Keys.B))
+                if (CurrentKeyboardState.IsKeyDown(Keys.B) && PreviousKeyboardState.IsKeyUp(Keys.B))
                 {
                     GameMode = 1;
                 }
@@ -2477,7 +2477,7 @@ namespace Addict_Game
                     Shoot.Play();
                 }
             }
-            if (CurrentKeyboardState.IsKeyDown(Keys.B) && PreviousKeyboadState.IsKeyUp(Keys.B))
+            if (CurrentKeyboardState.IsKeyDown(Keys.B) && PreviousKeyboardState.IsKeyUp(Keys.B))
             {
                 // Items can't be used again while their effect is still active, so a second press
                 // does not waste one. The book lights the view for 7 s and the wings allow flight
@@ -2488,7 +2488,7 @@ namespace Addict_Game
                     BibleTimer = 7000;
                 }
             }
-            if (CurrentKeyboardState.IsKeyDown(Keys.W) && PreviousKeyboadState.IsKeyUp(Keys.W))
+            if (CurrentKeyboardState.IsKeyDown(Keys.W) && PreviousKeyboardState.IsKeyUp(Keys.W))
             {
                 if (WingsGathered > 0 && WingsTimer <= 0)
                 {
