@@ -746,7 +746,7 @@ namespace Addict_Game
 
                         if (GameObjects[i].Direction && GameObjects[i].Moving == false && !GameObjects[i].Jumping)
                         {
-                            spriteBatch.Draw(ObjectArt[GameObjects[i].LeftStilArt], new Vector2(GameObjects[i].X - CameraX, GameObjects[i].Y - CameraY), Color.White);
+                            spriteBatch.Draw(ObjectArt[GameObjects[i].LeftStillArt], new Vector2(GameObjects[i].X - CameraX, GameObjects[i].Y - CameraY), Color.White);
                         }
 
                         if (GameObjects[i].Direction == false && GameObjects[i].Moving && !GameObjects[i].Jumping)
@@ -1280,7 +1280,7 @@ namespace Addict_Game
 
             GameObjects[0].Active = true;
             GameObjects[0].RightStillArt = 0;
-            GameObjects[0].LeftStilArt = 6;
+            GameObjects[0].LeftStillArt = 6;
             GameObjects[0].RightAnimation[0] = 1;
             GameObjects[0].RightAnimation[1] = 2;
             GameObjects[0].RightAnimation[2] = 1;
@@ -2168,7 +2168,7 @@ namespace Addict_Game
                         GameObjects[i].X = X;
                         GameObjects[i].Y = Y;
                         GameObjects[i].RightStillArt = 28;
-                        GameObjects[i].LeftStilArt = 29;
+                        GameObjects[i].LeftStillArt = 29;
                         GameObjects[i].Type = Type;
                     }
                     if (Type == 10)
@@ -2178,7 +2178,7 @@ namespace Addict_Game
                         GameObjects[i].X = X;
                         GameObjects[i].Y = Y;
                         GameObjects[i].RightStillArt = 26;
-                        GameObjects[i].LeftStilArt = 27;
+                        GameObjects[i].LeftStillArt = 27;
                         GameObjects[i].Type = Type;
                     }
                     if (Type == 11)
@@ -2190,7 +2190,7 @@ namespace Addict_Game
                         GameObjects[i].X = X;
                         GameObjects[i].Y = Y;
                         GameObjects[i].RightStillArt = 12;
-                        GameObjects[i].LeftStilArt = 18;
+                        GameObjects[i].LeftStillArt = 18;
                         GameObjects[i].Speed = 5;
                         // This pairs with the jumping art set below.
                         GameObjects[i].Type = Type;           // anti social self - left 23 right 17
@@ -2236,7 +2236,7 @@ namespace Addict_Game
                         GameObjects[i].X = X;
                         GameObjects[i].Y = Y;
                         GameObjects[i].RightStillArt = 49;
-                        GameObjects[i].LeftStilArt = 24;
+                        GameObjects[i].LeftStillArt = 24;
                         GameObjects[i].Type = Type;
                     }
                     if (Type == 15)
@@ -2300,7 +2300,7 @@ namespace Addict_Game
                         GameObjects[i].X = X;
                         GameObjects[i].Y = Y;
                         GameObjects[i].RightStillArt = 24;
-                        GameObjects[i].LeftStilArt = 25;
+                        GameObjects[i].LeftStillArt = 25;
                         GameObjects[i].Type = Type;
                     }
                     if (Type == 20)
@@ -2329,7 +2329,7 @@ namespace Addict_Game
                             GameObjects[i].Speed = 1;
                         }
                         GameObjects[i].RightStillArt = 37;
-                        GameObjects[i].LeftStilArt = 19;
+                        GameObjects[i].LeftStillArt = 19;
                         GameObjects[i].Type = Type;
                     }
                     if (Type == 22)
@@ -2394,7 +2394,7 @@ namespace Addict_Game
                         GameObjects[i].X = X;
                         GameObjects[i].Y = Y;
                         GameObjects[i].RightStillArt = 55;
-                        GameObjects[i].LeftStilArt = 58;
+                        GameObjects[i].LeftStillArt = 58;
                         GameObjects[i].Speed = 3;
                         GameObjects[i].Type = Type;
                         GameObjects[i].JumpingArtLeft = 58;
@@ -2421,7 +2421,7 @@ namespace Addict_Game
                         GameObjects[i].X = X;
                         GameObjects[i].Y = Y;
                         GameObjects[i].RightStillArt = 61;
-                        GameObjects[i].LeftStilArt = 67;
+                        GameObjects[i].LeftStillArt = 67;
                         GameObjects[i].Speed = 2;
                         GameObjects[i].Type = Type;
                         GameObjects[i].JumpingArtLeft = 72;

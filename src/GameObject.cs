@@ -32,7 +32,7 @@ namespace Addict_Game {
         public byte[] LeftAnimation = new byte[10];
         public byte LeftAnimationNumbers;
         public byte RightStillArt;
-        public byte LeftStilArt;
+        public byte LeftStillArt;
         public float VerticalSpeed;
         public int AstralTimer;
 
@@ -60,7 +60,7 @@ namespace Addict_Game {
             this.RightAnimationNumbers = 0;
             this.LeftAnimationNumbers = 0;
             this.RightStillArt = 0;
-            this.LeftStilArt = 0;
+            this.LeftStillArt = 0;
             this.VerticalSpeed = 0;
             this.AstralTimer = 0;
         }
