@@ -28,15 +28,7 @@ namespace Addict_Game
         const int ScreenWidth = 1024;
         const int ScreenHeight = 768;
 
-        /// <summary>
-        /// NumOfTiles is also compared with GameMode further down, where it stands for level mode
-        /// 11. Changing it changes which level those checks match.
-        /// </summary>
         const int NumOfTiles = 11;
-        /// <summary>
-        /// NumOfBGTiles is also compared with GameMode, where it stands for mode 13, the ending.
-        /// Changing the tile count would move the ending's mode number.
-        /// </summary>
         const int NumOfBGTiles = 13;
 
         /// <summary>
@@ -237,9 +229,8 @@ namespace Addict_Game
                     }
                 }
                 MainMenuProcessing();
-                // Gameplay runs for level modes 4 to 12 and challenge modes 17 and 18. The upper
-                // bound NumOfBGTiles is 13, which leaves out the ending.
-                if((GameMode >= 4 && GameMode < NumOfBGTiles) || (GameMode >= 17 && GameMode < 99))
+                // Gameplay runs for level modes 4 to 12 and challenge modes 17 and 18.
+                if((GameMode >= 4 && GameMode < 13) || (GameMode >= 17 && GameMode < 99))
                 {
                     GameProcessing(gameTime);
                     
@@ -296,9 +287,9 @@ namespace Addict_Game
                 SurvivalStatsRendering();
             if (GameMode == 14 || GameMode == 15)
                 SelectViceRendering();
-            if((GameMode >= 4 && GameMode < NumOfBGTiles) || (GameMode >= 17 && GameMode < 99))
+            if((GameMode >= 4 && GameMode < 13) || (GameMode >= 17 && GameMode < 99))
                 RenderMap(gameTime);
-            if (GameMode == NumOfBGTiles)
+            if (GameMode == 13)
                 EndingRendering(gameTime);
             if (BlackOut > 0)
                 spriteBatch.Draw(PBlack, new Rectangle(0, 0, ScreenWidth, ScreenHeight), Color.White * BlackOut);
@@ -1256,9 +1247,9 @@ namespace Addict_Game
                 MapSplatterTiles[i] = 0;
             }
 
-            // The same splatter scatter is used for modes 10, 11 (NumOfTiles) and 18. ran.Next(0,
-            // 50) > 45 keeps 46 to 49, about 8 % of tiles.
-            if (GameMode == 10 || GameMode == NumOfTiles || GameMode == 18)
+            // The same splatter scatter is used for modes 10, 11 and 18. ran.Next(0, 50) > 45 keeps
+            // 46 to 49, about 8 % of tiles.
+            if (GameMode == 10 || GameMode == 11 || GameMode == 18)
             {
                 for (int i = 0; i < 10000; i++)
                 {
@@ -1341,7 +1332,7 @@ namespace Addict_Game
                 Block = 7;
                 BGBlock = 7;
             }
-            if (GameMode == NumOfTiles)
+            if (GameMode == 11)
             {
                 Block = 8;
                 BGBlock = 8;
@@ -1502,14 +1493,14 @@ namespace Addict_Game
                     break;
             }
 
-            if (GameMode == NumOfTiles)
+            if (GameMode == 11)
             {
                 p = 300;
             }
             
             // Mode 11 also punches random holes of up to 4 by 4 tiles, 0 to 149 tiles apart,
             // through the whole map.
-            if (GameMode == NumOfTiles)
+            if (GameMode == 11)
             {
 
                 // This loop runs until p passes the last index.
@@ -1704,7 +1695,7 @@ namespace Addict_Game
                                     PlaceObject(23, (i % 100) * 48, (i / 100) * 48);
                             }
 
-                            if (GameMode == NumOfTiles)
+                            if (GameMode == 11)
                             {
 
                                 int c = 0;
@@ -1763,7 +1754,7 @@ namespace Addict_Game
                                         PlaceObject(12, (i % 100) * 48, (i / 100) * 48);
                                 }
                                 else
-                                    PlaceObject(NumOfBGTiles, (i % 100) * 48, (i / 100) * 48);
+                                    PlaceObject(13, (i % 100) * 48, (i / 100) * 48);
                             }
                         }
                     }
