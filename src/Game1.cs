@@ -773,13 +773,13 @@ namespace Addict_Game
             {
                 if (GameMode == 4 || BibleTimer > 0) // The first nether is never really dark
                 {
-                    // The lighting texture is offset by ScreenWidth on both axes, so that its
-                    // centre lands on the player's centre (X + 24, Y + 24). This assumes the
-                    // texture is about 2048 pixels wide with a hole in the middle.
-                    spriteBatch.Draw(Lighting, new Vector2((GameObjects[0].X + 24) - ScreenWidth - CameraX, (GameObjects[0].Y + 24) - ScreenWidth - CameraY), Color.White*0.85f);
+                    // The lighting texture is offset by 1024 on both axes, so that its centre
+                    // lands on the player's centre (X + 24, Y + 24). This assumes the texture is
+                    // about 2048 pixels wide with a hole in the middle.
+                    spriteBatch.Draw(Lighting, new Vector2((GameObjects[0].X + 24) - 1024 - CameraX, (GameObjects[0].Y + 24) - 1024 - CameraY), Color.White*0.85f);
                 } else
                 {
-                    spriteBatch.Draw(Lighting, new Vector2((GameObjects[0].X + 24) - ScreenWidth - CameraX, (GameObjects[0].Y + 24) - ScreenWidth - CameraY), Color.White);
+                    spriteBatch.Draw(Lighting, new Vector2((GameObjects[0].X + 24) - 1024 - CameraX, (GameObjects[0].Y + 24) - 1024 - CameraY), Color.White);
                 }
             }
 
