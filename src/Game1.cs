@@ -3393,9 +3393,9 @@ namespace Addict_Game
             Status.Y = Object.Y;
 
             // This keeps the 48-pixel body inside the 4800-pixel map. E.g. X = 4760 becomes 4752.
-            if (Status.X + 48 > ((100 * 48) - 1)) // keep inside the map
+            if (Status.X + 48 > ((MapWidth * 48) - 1)) // keep inside the map
             {
-                Status.X = ((100 * 48) - 48);
+                Status.X = ((MapWidth * 48) - 48);
             }
             else
             {
@@ -3405,9 +3405,9 @@ namespace Addict_Game
                 }
             }
 
-            if (Status.Y + 48 > ((100 * 48) - 1)) // keep inside the map
+            if (Status.Y + 48 > ((MapHeight * 48) - 1)) // keep inside the map
             {
-                Status.Y = ((100 * 48) - 48);
+                Status.Y = ((MapHeight * 48) - 48);
             }
             else
             {
