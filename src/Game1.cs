@@ -1623,8 +1623,7 @@ namespace Addict_Game
 
                             if (GameMode == 5) // second level
                             {
-                                int c = 0;
-                                c = ran.Next(0, 75);
+                                int c = ran.Next(0, 75);
                                 if (c < 25)
                                     PlaceObject(8, (i % 100) * 48, (i / 100) * 48);
                                 if (c >= 25 && c < 50)
@@ -1653,8 +1652,7 @@ namespace Addict_Game
                             if (GameMode == 8)
                             {
 
-                                int c = 0;
-                                c = ran.Next(0, 75);
+                                int c = ran.Next(0, 75);
                                 if (c < 25)
                                     PlaceObject(18, (i % 100) * 48, (i / 100) * 48);
                                 // For c in 25 to 39, values 34 to 39 give type 19 and 25 to 33
@@ -1670,8 +1668,7 @@ namespace Addict_Game
 
                             if (GameMode == 9)
                             {
-                                int c = 0;
-                                c = ran.Next(0, 75);
+                                int c = ran.Next(0, 75);
                                 if (c < 25)
                                     PlaceObject(21, (i % 100) * 48, (i / 100) * 48);
                                 if (c >= 25 && c < 50)
@@ -1682,8 +1679,7 @@ namespace Addict_Game
 
                             if (GameMode == 10)
                             {
-                                int c = 0;
-                                c = ran.Next(0, 75);
+                                int c = ran.Next(0, 75);
                                 if (c < 25)
                                     PlaceObject(20, (i % 100) * 48, (i / 100) * 48);
                                 if (c >= 25 && c < 40)
@@ -1698,8 +1694,7 @@ namespace Addict_Game
                             if (GameMode == 11)
                             {
 
-                                int c = 0;
-                                c = ran.Next(0, 75);
+                                int c = ran.Next(0, 75);
                                 if (c < 25)
                                     PlaceObject(20, (i % 100) * 48, (i / 100) * 48);
                                 if (c >= 25 && c < 40)
@@ -3222,8 +3217,6 @@ namespace Addict_Game
 
         private void GatherAndBuild()
         {
-            // This Random is not used.
-            Random r = new Random();
             // Digging uses an edge-triggered right click and costs one pickaxe per block. The
             // target must be solid and within about 100 pixels of the player.
             if (CurrentMouseState.RightButton == ButtonState.Pressed && PreviousMouseState.RightButton == ButtonState.Released)
@@ -3604,15 +3597,12 @@ namespace Addict_Game
         /// </summary>
         private void GravityAndCollisionCheck()
         {
-            Vector3 CollisionStatus = new Vector3(0, 0, 100);
-            Vector2 GravityStatus = new Vector2(0, 0);
-
-            GravityStatus = RunGravity(GameObjects[0]);
+            Vector2 GravityStatus = RunGravity(GameObjects[0]);
 
             GameObjects[0].X = (int)GravityStatus.X;
             GameObjects[0].Y = (int)GravityStatus.Y;
 
-            CollisionStatus = CheckObjectCollision(GameObjects[0]);
+            Vector3 CollisionStatus = CheckObjectCollision(GameObjects[0]);
 
             GameObjects[0].X = (int)CollisionStatus.X;
             GameObjects[0].Y = (int)CollisionStatus.Y;
@@ -4221,11 +4211,8 @@ namespace Addict_Game
             if (SpawnTimer >= 3000)
             {
                 SpawnTimer = 0;
-                int X = 0;
-                int Y = 0;
-
-                X = ran.Next((GameObjects[0].X/48) - 6, (GameObjects[0].X / 48) + 6);
-                Y = ran.Next((GameObjects[0].Y / 48) - 5, (GameObjects[0].Y/48) -2);
+                int X = ran.Next((GameObjects[0].X/48) - 6, (GameObjects[0].X / 48) + 6);
+                int Y = ran.Next((GameObjects[0].Y / 48) - 5, (GameObjects[0].Y/48) -2);
 
                 // X and Y here are tile coordinates. Only negative values are caught: with a large
                 // X (e.g. 100), the flat index wraps into the next row.
