@@ -4248,33 +4248,20 @@ namespace Addict_Game
 
         /// <summary>
         /// Every line is parsed, and the last line's number wins. A line without a leading integer
-        /// makes Convert.ToInt32 throw, and the reader is still disposed by the finally block.
+        /// makes Convert.ToInt32 throw, and the using block still disposes the reader.
         /// </summary>
         private void LoadData()
         {
             string path = System.IO.Path.Combine(Content.RootDirectory, "SavedData", "sdata.sav");
-            string[] tilestring;
 
-            System.IO.StreamReader file = new System.IO.StreamReader(path, System.Text.Encoding.UTF8);
-
-            string line;
-            int loopreference = 0;
-
-            try
+            using (System.IO.StreamReader file = new System.IO.StreamReader(path, System.Text.Encoding.UTF8))
             {
+                string line;
                 while ((line = file.ReadLine()) != null)
                 {
-                    tilestring = line.Split('*');
-                    LevelsUnlocked = Convert.ToInt32(tilestring[0]);
-                    loopreference++;
+                    LevelsUnlocked = Convert.ToInt32(line.Split('*')[0]);
                 }
             }
-            finally
-            {
-                if (file != null)
-                    file.Dispose();
-            }
-
         }
         
     }
