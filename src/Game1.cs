@@ -1213,10 +1213,11 @@ namespace Addict_Game
 
             bool PlatformReady = false;
             bool DigLeft = false;
-            bool Placement1 = false;
-            bool Placement2 = false;
-            bool Placement3 = false;
-            bool Placement4 = false;
+            bool DoorPlaced = false;
+            bool LetterPlaced = false;
+            bool BoxPlaced = false;
+            bool KeyPlaced = false;
+            bool CrossPlaced = false;
             bool FourToggle = false;
 
             Random ran = new Random();
@@ -1506,15 +1507,15 @@ namespace Addict_Game
                 // This loop runs until p passes the last index.
                 for (int i = 0; i < 1; )
                 {
-                    int count1 = ran.Next(0, 5);
-                    int count2 = ran.Next(0, 5);
-                    int count3 = ran.Next(0, 150);
-                    p += count3;
+                    int HoleWidth = ran.Next(0, 5);
+                    int HoleHeight = ran.Next(0, 5);
+                    int Gap = ran.Next(0, 150);
+                    p += Gap;
                     if(p > 9999)
                         i = 1;
-                    for (int z = 0; z < count2; z++)
+                    for (int z = 0; z < HoleHeight; z++)
                     {
-                        for (int x = 0; x < count1; x++)
+                        for (int x = 0; x < HoleWidth; x++)
                         {
                             int Tile = p + x + (z * 100);
                             if (TileFailsafe(Tile, 22, 0, 9999))
@@ -1594,18 +1595,18 @@ namespace Addict_Game
 
 
             
-            // Toggle is the percentile an object must beat. 97 leaves about 2 % of valid spots, 96
-            // about 3 %, and 93 about 6 %.
-            int Toggle = 97;
+            // Threshold is the percentile an object must beat. 97 leaves about 2 % of valid spots,
+            // 96 about 3 %, and 93 about 6 %.
+            int Threshold = 97;
             if (GameMode == 8)
-                Toggle = 96;
+                Threshold = 96;
             if (GameMode == 17)
-                Toggle = 93;
+                Threshold = 93;
             
 
             for (int i = 0; i < 10000; i++)
             {
-                if (ran.Next(0, 100) > Toggle)
+                if (ran.Next(0, 100) > Threshold)
                 {
                     if (MapTiles[i] == 0)
                     {
@@ -1761,10 +1762,10 @@ namespace Addict_Game
                     //Place anti-social selves
                     for (int i = 1000; i < 10000; i++)
                     {
-                        Toggle = 97;
+                        Threshold = 97;
                         if (GameMode == 12)
-                            Toggle = 94;
-                        if (ran.Next(0, 100) > Toggle)
+                            Threshold = 94;
+                        if (ran.Next(0, 100) > Threshold)
                         {
                             if (MapTiles[i] == 0)
                             {
@@ -1806,13 +1807,13 @@ namespace Addict_Game
                                         if (MapTiles[z + 100] > 0)
                                         {
                                             PlaceObject(1, (z % 100) * 48, (z / 100) * 48);
-                                            Placement2 = true;
+                                            LetterPlaced = true;
                                             break;
                                         }
                                     }
                                 }
                             }
-                            if (Placement2)
+                            if (LetterPlaced)
                                 break;
                         }
 
@@ -1829,13 +1830,13 @@ namespace Addict_Game
                                         if (MapTiles[z + 100] > 0)
                                         {
                                             PlaceObject(2, (z % 100) * 48, (z / 100) * 48);
-                                            Placement3 = true;
+                                            BoxPlaced = true;
                                             break;
                                         }
                                     }
                                 }
                             }
-                            if (Placement3)
+                            if (BoxPlaced)
                                 break;
                         }
 
@@ -1853,13 +1854,13 @@ namespace Addict_Game
                                         if (MapTiles[z + 100] > 0)
                                         {
                                             PlaceObject(3, (z % 100) * 48, (z / 100) * 48);
-                                            Placement4 = true;
+                                            KeyPlaced = true;
                                             break;
                                         }
                                     }
                                 }
                             }
-                            if (Placement4)
+                            if (KeyPlaced)
                                 break;
 
                         }
@@ -1878,13 +1879,13 @@ namespace Addict_Game
                                         if (MapTiles[z + 100] > 0)
                                         {
                                             PlaceObject(6, (z % 100) * 48, (z / 100) * 48);
-                                            Placement1 = true;
+                                            DoorPlaced = true;
                                             break;
                                         }
                                     }
                                 }
                             }
-                            if (Placement1)
+                            if (DoorPlaced)
                                 break;
 
                         }
@@ -1908,13 +1909,13 @@ namespace Addict_Game
                                         if (MapTiles[z + 100] > 0)
                                         {
                                             PlaceObject(6, (z % 100) * 48, (z / 100) * 48);
-                                            Placement1 = true;
+                                            DoorPlaced = true;
                                             break;
                                         }
                                     }
                                 }
                             }
-                            if (Placement1)
+                            if (DoorPlaced)
                                 break;
 
                         }
@@ -1933,13 +1934,13 @@ namespace Addict_Game
                                         if (MapTiles[z + 100] > 0)
                                         {
                                             PlaceObject(25, (z % 100) * 48, (z / 100) * 48);
-                                            Placement2 = true;
+                                            CrossPlaced = true;
                                             break;
                                         }
                                     }
                                 }
                             }
-                            if (Placement2)
+                            if (CrossPlaced)
                                 break;
 
                         }
@@ -1954,8 +1955,8 @@ namespace Addict_Game
                     // 10 down.
                     for (int i = 1000; i < 10000; i++)
                     {
-                        Toggle = 94;
-                        if(ran.Next(0, 100) > Toggle)
+                        Threshold = 94;
+                        if(ran.Next(0, 100) > Threshold)
                         {
                             if (MapTiles[i] == 0)
                             {
@@ -1982,8 +1983,8 @@ namespace Addict_Game
                     {
                         for (int z = 5000; z < 10000; z++)
                         {
-                            Toggle = 98;
-                            if (ran.Next(0, 100) > Toggle)
+                            Threshold = 98;
+                            if (ran.Next(0, 100) > Threshold)
                             {
                                 if (MapTiles[z] == 0)
                                 {
