@@ -2450,7 +2450,7 @@ namespace Addict_Game
         /// </summary>
         private void MoveThePlayer()
         {
-            bool Triggered = false;
+            bool OppositeKeys = false;
 
             GameObjects[0].Moving = false;
 
@@ -2488,14 +2488,14 @@ namespace Addict_Game
             // frame.
             if (CurrentKeyboardState.IsKeyDown(Keys.Right) && CurrentKeyboardState.IsKeyDown(Keys.Left))
             {
-                Triggered = true;
+                OppositeKeys = true;
             }
             if (CurrentKeyboardState.IsKeyDown(Keys.A) && CurrentKeyboardState.IsKeyDown(Keys.D))
             {
-                Triggered = true;
+                OppositeKeys = true;
             }
 
-            if (Triggered == false)
+            if (OppositeKeys == false)
             {
                 if (CurrentKeyboardState.IsKeyDown(Keys.Right) || CurrentKeyboardState.IsKeyDown(Keys.D))
                 {
