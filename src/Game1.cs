@@ -3326,7 +3326,7 @@ namespace Addict_Game
         /// </summary>
         private bool CheckJumpStatus(GameObject Object)
         {
-            bool Jumping = false;
+            bool CanJump = false;
 
             int X = Object.X + 24;
             int Y = Object.Y + 50;
@@ -3337,7 +3337,7 @@ namespace Addict_Game
             {
                 if (MapTiles[GridCoordinates] > 0)
                 {
-                    Jumping = true;
+                    CanJump = true;
                 }
 
                 X = Object.X + 24;
@@ -3346,17 +3346,17 @@ namespace Addict_Game
 
                 if (MapTiles[GridCoordinates] > 0)
                 {
-                    Jumping = true;
+                    CanJump = true;
                 }
             }
 
             if (Object.VerticalSpeed > 1.0f)
             {
-                Jumping = false;
+                CanJump = false;
             }
 
 
-            return Jumping;
+            return CanJump;
         }
 
         /// <summary>
