@@ -3423,33 +3423,33 @@ namespace Addict_Game
             int PX = Object.PX + 12;
             int PY = Object.PY + 43;
 
-            bool Horizontal = false;
-            bool Horizontal2 = false;
+            bool HitWallOnLeft = false;
+            bool HitWallOnRight = false;
 
-            int BlockCheck1 = ((X / 48) + ((Y / 48) * 100));
-            int BlockCheck2 = ((PX / 48) + ((Y / 48) * 100));
+            int Cell = ((X / 48) + ((Y / 48) * 100));
+            int PreviousCell = ((PX / 48) + ((Y / 48) * 100));
 
-            if (MapTiles[BlockCheck1] > 0)
+            if (MapTiles[Cell] > 0)
             {
                 // The cell to the right of the solid one was the previous cell, so the body moved
                 // left into a wall. It is pushed back to the start of that previous cell.
-                if ((BlockCheck2 - BlockCheck1) == 1)
+                if ((PreviousCell - Cell) == 1)
                 {
-                    Status.X = (BlockCheck2 % 100) * 48;
-                    Horizontal = true;
+                    Status.X = (PreviousCell % 100) * 48;
+                    HitWallOnLeft = true;
                 }
 
                 X = (int)Status.X;
-                BlockCheck1 = ((X / 48) + ((Y / 48) * 100));
+                Cell = ((X / 48) + ((Y / 48) * 100));
 
                 if (Object.Y > Object.PY)
                 {
-                    if (MapTiles[BlockCheck1] > 0)
+                    if (MapTiles[Cell] > 0)
                     {
                         // This lands the body on top of the solid cell. The tile row above
-                        // (BlockCheck1 - 100) gives the pixel row, plus 4, which sets the feet on
+                        // (Cell - 100) gives the pixel row, plus 4, which sets the feet on
                         // the floor. E.g. a solid tile in row 10 puts Y at 9 × 48 + 4 = 436.
-                        Status.Y = (((BlockCheck1 - 100) / 100) * 48) + 4;
+                        Status.Y = (((Cell - 100) / 100) * 48) + 4;
                         Status.Z = 0;
                     }
                 }
@@ -3461,27 +3461,27 @@ namespace Addict_Game
             PX = Object.PX + 35;
             PY = Object.PY + 43;
 
-            BlockCheck1 = ((X / 48) + ((Y / 48) * 100));
-            BlockCheck2 = ((PX / 48) + ((Y / 48) * 100));
+            Cell = ((X / 48) + ((Y / 48) * 100));
+            PreviousCell = ((PX / 48) + ((Y / 48) * 100));
 
-            if (MapTiles[BlockCheck1] > 0)
+            if (MapTiles[Cell] > 0)
             {
-                if ((BlockCheck1 - BlockCheck2) == 1)
+                if ((Cell - PreviousCell) == 1)
                 {
-                    Status.X = (BlockCheck2 % 100) * 48;
-                    Horizontal2 = true;
+                    Status.X = (PreviousCell % 100) * 48;
+                    HitWallOnRight = true;
                 }
 
                 X = (int)Status.X + 36;
-                BlockCheck1 = ((X / 48) + ((Y / 48) * 100));
+                Cell = ((X / 48) + ((Y / 48) * 100));
 
-                if (!Horizontal2)
+                if (!HitWallOnRight)
                 {
                     if (Object.Y > Object.PY)
                     {
-                        if (MapTiles[BlockCheck1] > 0)
+                        if (MapTiles[Cell] > 0)
                         {
-                            Status.Y = (((BlockCheck1 - 100) / 100) * 48) + 4;
+                            Status.Y = (((Cell - 100) / 100) * 48) + 4;
                             Status.Z = 0;
                         }
                     }
@@ -3495,27 +3495,27 @@ namespace Addict_Game
             PX = Object.PX + 12;
             PY = Object.PY + 5;
 
-            BlockCheck1 = ((X / 48) + ((Y / 48) * 100));
-            BlockCheck2 = ((PX / 48) + ((Y / 48) * 100));
+            Cell = ((X / 48) + ((Y / 48) * 100));
+            PreviousCell = ((PX / 48) + ((Y / 48) * 100));
 
-            if (MapTiles[BlockCheck1] > 0)
+            if (MapTiles[Cell] > 0)
             {
-                if ((BlockCheck2 - BlockCheck1) == 1)
+                if ((PreviousCell - Cell) == 1)
                 {
-                    Status.X = (BlockCheck2 % 100) * 48;
-                    Horizontal = true;
+                    Status.X = (PreviousCell % 100) * 48;
+                    HitWallOnLeft = true;
                 }
 
                 X = (int)Status.X;
-                BlockCheck1 = ((X / 48) + ((Y / 48) * 100));
+                Cell = ((X / 48) + ((Y / 48) * 100));
 
                 if (Object.Y < Object.PY)
                 {
-                    if (MapTiles[BlockCheck1] > 0)
+                    if (MapTiles[Cell] > 0)
                     {
                         // A ceiling was hit while moving up. The body is placed just under the
                         // solid cell's row.
-                        Status.Y = (((BlockCheck1 + 100) / 100) * 48) -4;
+                        Status.Y = (((Cell + 100) / 100) * 48) -4;
                         Status.Z = 0;
                     }
                 }
@@ -3528,26 +3528,26 @@ namespace Addict_Game
             PX = Object.PX + 35;
             PY = Object.PY + 5;
 
-            BlockCheck1 = ((X / 48) + ((Y / 48) * 100));
-            BlockCheck2 = ((PX / 48) + ((Y / 48) * 100));
+            Cell = ((X / 48) + ((Y / 48) * 100));
+            PreviousCell = ((PX / 48) + ((Y / 48) * 100));
 
-            if (MapTiles[BlockCheck1] > 0)
+            if (MapTiles[Cell] > 0)
             {
-                if ((BlockCheck1 - BlockCheck2) == 1)
+                if ((Cell - PreviousCell) == 1)
                 {
-                    Status.X = (BlockCheck2 % 100) * 48;
-                    Horizontal2 = true;
+                    Status.X = (PreviousCell % 100) * 48;
+                    HitWallOnRight = true;
                     X = (int)Status.X;
                 }
 
-                BlockCheck1 = ((X / 48) + ((Y / 48) * 100));
+                Cell = ((X / 48) + ((Y / 48) * 100));
 
                 if (Object.Y < Object.PY)
                 {
-                    if (MapTiles[BlockCheck1] > 0)
+                    if (MapTiles[Cell] > 0)
                     {
 
-                        Status.Y = (((BlockCheck1 + 100) / 100) * 48) -4;
+                        Status.Y = (((Cell + 100) / 100) * 48) -4;
                         Status.Z = 0;
                     }
                 }
@@ -3561,11 +3561,11 @@ namespace Addict_Game
 
             // The horizontal push-backs put X on a cell start. This shifts by 12 to line the probe
             // at offset 12 or 35 up with the wall edge.
-            if (Horizontal)
+            if (HitWallOnLeft)
             {
                 Status.X -= 12;
             }
-            if (Horizontal2)
+            if (HitWallOnRight)
             {
                 Status.X += 12;
             }
