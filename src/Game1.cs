@@ -2503,7 +2503,7 @@ namespace Addict_Game
                     GameObjects[0].Direction = false;
                     GameObjects[0].X += GameObjects[0].Speed;
                 }
-                if (CurrentKeyboardState.IsKeyDown(Keys.Left) | CurrentKeyboardState.IsKeyDown(Keys.A))
+                if (CurrentKeyboardState.IsKeyDown(Keys.Left) || CurrentKeyboardState.IsKeyDown(Keys.A))
                 {
                     GameObjects[0].Moving = true;
                     GameObjects[0].Direction = true;
