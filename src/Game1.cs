@@ -587,7 +587,7 @@ namespace Addict_Game
 
             if (LevelsUnlocked >= 2)
             {
-                spriteBatch.DrawString(GameFont, "3 - THIRD CIRCLE", new Vector2(512 - ((GameFont.MeasureString("3 - THIRD CRICLE")).Length() / 2), 400), Color.Red);
+                spriteBatch.DrawString(GameFont, "3 - THIRD CIRCLE", new Vector2(512 - ((GameFont.MeasureString("3 - THIRD CIRCLE")).Length() / 2), 400), Color.Red);
             }
 
             if (LevelsUnlocked >= 3)
@@ -3119,7 +3119,7 @@ namespace Addict_Game
                 }
                 if (ElapsedTime > 13000 && ElapsedTime < 17000)
                 {
-                    spriteBatch.DrawString(GameFont2, "DO NOT LET HIM TOUCH YOU, LEST YOU PERISH", new Vector2(512 - ((GameFont2.MeasureString("DO NOT LET HIM TOUCH YOU, LEST YOU PERSIH")).Length() / 2), 430), Color.Red);
+                    spriteBatch.DrawString(GameFont2, "DO NOT LET HIM TOUCH YOU, LEST YOU PERISH", new Vector2(512 - ((GameFont2.MeasureString("DO NOT LET HIM TOUCH YOU, LEST YOU PERISH")).Length() / 2), 430), Color.Red);
                 }
                 if (ElapsedTime > 19000 && ElapsedTime < 23000)
                 {
