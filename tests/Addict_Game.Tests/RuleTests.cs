@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Addict_Game.Tests
 {
-    /// <summary>The rules the jobs rest on: map building, movement, contact, digging, fades, saving, bullets, food.</summary>
+    /// <summary>The rules that play rests on: map building, movement, contact, digging, fades, saving, bullets, food.</summary>
     public class RuleTests
     {
         static int Count(GameDriver game, int type, int fromRow = 0) =>
